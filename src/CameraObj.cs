@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class CameraObj : MonoBehaviour
+{
+  public float radius = 10f;
+  public Transform target;
+  public float t;
+  float xx;
+  float yy;
+
+  // Start is called before the first frame update
+  void Start()
+  {
+    target = FindObjectOfType<Player_Main>().gameObject.transform;
+    transform.position = target.position;
+  }
+
+  // Update is called once per frame
+  void Update()
+  {
+    float x = target.position.x;
+    float y = target.position.y;
+
+    // This keeps the camera goal within `radius` of the player on each axis. It only moves once
+    // the player drifts farther than that.
+    xx = Mathf.Clamp(xx, x - radius, x + radius);
+    yy = Mathf.Clamp(yy, y - radius, y + radius);
+
+    Vector3 fromPosition = transform.position;
+    Vector3 toPosition = new Vector3(xx, yy, 0);
+
+    // `t` is the fraction of the gap closed each frame, so 0 freezes the camera and 1 snaps it to
+    // the goal.
+    transform.position = Vector3.Lerp(fromPosition, toPosition, t);
+  }
+}
