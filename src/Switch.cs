@@ -5,6 +5,7 @@ public class Switch : MonoBehaviour
   SpriteRenderer spriteRenderer;
   [SerializeField] Sprite sprite_On, sprite_Off;
   public bool isOn;
+  int pressing;
   Animator animator;
   // Start is called before the first frame update
   void Start()
@@ -35,6 +36,7 @@ public class Switch : MonoBehaviour
     // A block, an occupied block or the origin player all press the switch.
     if (col.gameObject.CompareTag("square") || col.gameObject.CompareTag("circle") || col.gameObject.CompareTag("Player"))
     {
+      pressing++;
       isOn = true;
     }
   }
@@ -42,8 +44,8 @@ public class Switch : MonoBehaviour
   {
     if (col.gameObject.CompareTag("square") || col.gameObject.CompareTag("circle") || col.gameObject.CompareTag("Player"))
     {
-      // Any one of them leaving turns the switch off, even if another is still on it.
-      isOn = false;
+      // The switch stays on while anything else still stands on it.
+      isOn = --pressing > 0;
     }
   }
 
