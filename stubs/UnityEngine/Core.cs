@@ -38,7 +38,7 @@ namespace UnityEngine
     public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
     public static Object[] FindObjectsOfType(Type type)
     {
-      var found = Engine.objects.Where(o => o.Live).SelectMany(o => o.components).Where(type.IsInstanceOfType).ToArray();
+      var found = Engine.LiveComponents.Where(type.IsInstanceOfType).ToArray();
       var typed = Array.CreateInstance(type, found.Length);
       found.CopyTo(typed, 0);
       return (Object[])typed;
@@ -177,8 +177,10 @@ namespace UnityEngine
       foreach (var b in behaviours.Where(b => !b.started)) { b.started = true; Call(b, "Start"); }
     }
 
-    static List<MonoBehaviour> Behaviours() =>
-      objects.Where(o => o.Live).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
+    // The components of the active objects of the scene.
+    internal static IEnumerable<Component> LiveComponents => objects.Where(o => o.Live).SelectMany(o => o.components);
+
+    static List<MonoBehaviour> Behaviours() => LiveComponents.OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
 
     static void Send(string message)
     {

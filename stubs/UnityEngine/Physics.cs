@@ -52,7 +52,7 @@ namespace UnityEngine
     static (int, int) Layers(int a, int b) => (Math.Min(a, b), Math.Max(a, b));
     static bool Ignored(Collider2D a, Collider2D b) => ignoredLayers.Contains(Layers(a.gameObject.layer, b.gameObject.layer));
     static List<Collider2D> Colliders() =>
-      Engine.objects.Where(o => o.Live).SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+      Engine.LiveComponents.OfType<Collider2D>().Where(c => c.enabled).ToList();
     static IEnumerable<Collider2D> Overlapping(Vector2 point, Vector2 half, float radius, int layerMask) =>
       Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0 && Overlaps(c, point, half, radius));
 
@@ -69,7 +69,7 @@ namespace UnityEngine
     internal static void Step()
     {
       var colliders = Colliders();
-      foreach (var body in Engine.objects.Where(o => o.Live).Select(o => o.GetComponent<Rigidbody2D>()).Where(b => b != null).ToList())
+      foreach (var body in Engine.LiveComponents.OfType<Rigidbody2D>().ToList())
       {
         body.velocity += gravity * (body.gravityScale * Time.deltaTime);
         var solid = colliders.Where(c => c.gameObject == body.gameObject && !c.isTrigger).ToList();
