@@ -13,6 +13,8 @@ public class CameraObj : MonoBehaviour
   {
     target = FindObjectOfType<Player_Main>().gameObject.transform;
     transform.position = target.position;
+    xx = target.position.x;
+    yy = target.position.y;
   }
 
   // Update is called once per frame

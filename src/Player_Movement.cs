@@ -78,7 +78,7 @@ public class Player_Movement : MonoBehaviour
             Jump3(jumpHeight);
           }
           // The circle keeps its vertical speed, so gravity and jumps aren't smoothed away.
-          main.Rigidbody2D.velocity = new Vector2(main.inputScript.horizontalMove * C_moveSpeed, main.Rigidbody2D.velocity.y) * main.transform.localScale;
+          main.Rigidbody2D.velocity = new Vector2(main.inputScript.horizontalMove * C_moveSpeed * main.transform.localScale.x, main.Rigidbody2D.velocity.y);
           break;
         }
     }

@@ -98,6 +98,11 @@ public class GameTests
     Play("w 2");
     Assert.Equal(MathF.Sqrt(1962), main.GetComponent<Player_Movement>().jumpForce, 3);
     Assert.True(main.transform.position.y > 0.8f);
+    // A vertical scale other than 1 scales the jump once; the speed is kept, not scaled each step.
+    Play(". 60");
+    main.transform.localScale = new(1, 0.5f, 1);
+    Play("w 2");
+    Assert.Equal(MathF.Sqrt(1962) / 2 - 1.962f, main.Rigidbody2D.velocity.y, 3);
   }
 
   [Fact]
