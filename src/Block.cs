@@ -55,11 +55,11 @@ public class Block : MonoBehaviour
   {
     if (col.gameObject.CompareTag("bullet"))
     {
-      TakeDamege();
+      TakeDamage();
     }
   }
 
-  public void TakeDamege()
+  public void TakeDamage()
   {
     // At zero the block is destroyed before any sprite lookup, so correctSprite never sees a life
     // of 0.

@@ -11,7 +11,7 @@ public class Door : MonoBehaviour
   SpriteRenderer spriteRenderer;
   [SerializeField] Sprite Open, Closed;
   public bool isOpen;
-  bool touchPLayer = false;
+  bool touchPlayer = false;
   BoxCollider2D collider_;
   // Start is called before the first frame update
   void Start()
@@ -69,7 +69,7 @@ public class Door : MonoBehaviour
   {
     // A player occupying a block can't leave through the door; it must return to origin form
     // first.
-    if (touchPLayer && main.inputScript.J_isPressed && main.FORM == Player_Main.form.origin)
+    if (touchPlayer && main.inputScript.J_isPressed && main.FORM == Player_Main.form.origin)
     {
       main.GoNextLevel();
     }
@@ -79,14 +79,14 @@ public class Door : MonoBehaviour
   {
     if (col.gameObject.CompareTag("Player"))
     {
-      touchPLayer = true;
+      touchPlayer = true;
     }
   }
   private void OnTriggerExit2D(Collider2D col)
   {
     if (col.gameObject.CompareTag("Player"))
     {
-      touchPLayer = false;
+      touchPlayer = false;
     }
   }
 }

@@ -78,23 +78,23 @@ public class Player_Collision : MonoBehaviour
   {
     // This probes around the player's own position. The first square or circle found wins, and the
     // player snaps onto its centre.
-    Collider2D[] chekBlock = Physics2D.OverlapCircleAll(transform.position, checkRadius);
-    for (int i = 0; i < chekBlock.Length; i++)
+    Collider2D[] checkBlock = Physics2D.OverlapCircleAll(transform.position, checkRadius);
+    for (int i = 0; i < checkBlock.Length; i++)
     {
-      if (chekBlock[i].gameObject.tag == "square")
+      if (checkBlock[i].gameObject.tag == "square")
       {
-        main.BeSquare(chekBlock[i].gameObject);
-        gameObject.transform.position = chekBlock[i].transform.position; 
-        Block block = chekBlock[i].GetComponent<Block>();
+        main.BeSquare(checkBlock[i].gameObject);
+        gameObject.transform.position = checkBlock[i].transform.position; 
+        Block block = checkBlock[i].GetComponent<Block>();
         // The player takes over the block's remaining life.
         main.blockLife = block.life;
         break;
       }
-      else if (chekBlock[i].gameObject.tag == "circle")
+      else if (checkBlock[i].gameObject.tag == "circle")
       {
-        main.BeCircle(chekBlock[i].gameObject);
-        gameObject.transform.position = chekBlock[i].transform.position;
-        Block block = chekBlock[i].GetComponent<Block>();
+        main.BeCircle(checkBlock[i].gameObject);
+        gameObject.transform.position = checkBlock[i].transform.position;
+        Block block = checkBlock[i].GetComponent<Block>();
         main.blockLife = block.life;
         break;
       }

@@ -18,7 +18,7 @@ public class Player_Movement : MonoBehaviour
 
   ParticleSystem ParticleSystem;
   internal int timeOnAir;
-  internal int bounceReduser;
+  internal int bounceReducer;
   internal float BounceForce;
   public float bounceVal = 10.0f;
 
@@ -132,14 +132,14 @@ public class Player_Movement : MonoBehaviour
     if (main.collisionScript.isOnGround() && timeOnAir > 5)
     {
       timeOnAir = 0;
-      bounceReduser += 3;
+      bounceReducer += 3;
       // Each bounce lowers the target by 3 and clamps it to [0, jumpHeight/2]. For example, 10 - 3
       // = 7 is clamped to 5.
-      upForce = jumpHeight - bounceReduser;
+      upForce = jumpHeight - bounceReducer;
       upForce = Mathf.Clamp(upForce, 0, jumpHeight / 2);
       if (main.Rigidbody2D.velocity.y == 0)
       {
-        bounceReduser = 0;
+        bounceReducer = 0;
         upForce = 0;
       }
       Jump3(upForce);
@@ -157,15 +157,15 @@ public class Player_Movement : MonoBehaviour
   int tryPath(Vector3 vec)
   {
     Vector3 returnTO1 = transform.position;
-    int pathLenth = 0;
+    int pathLength = 0;
     while (true)
     {
       if (Physics2D.OverlapCircleAll(transform.position, main.collisionScript.checkRadius).Length == 0) { break; }
-      pathLenth += 1;
+      pathLength += 1;
       gameObject.transform.Translate(vec);
     }
     transform.position = returnTO1;
-    return pathLenth;
+    return pathLength;
   }
 
   public void MoveToMinPath()

@@ -5,7 +5,7 @@ using UnityEngine;
 public class Turret : MonoBehaviour
 {
   Transform m_transform;
-  float MinunsDegree;
+  float MinusDegree;
   public float waitToShoote = 5.0f;
 
   Vector2 direction;
@@ -21,15 +21,15 @@ public class Turret : MonoBehaviour
   {
     m_transform = transform;
     target = FindObjectOfType<Player_Main>().gameObject.transform;
-    StartCoroutine(Shoote());
+    StartCoroutine(Shoot());
   }
 
 
   void LAMouse()
   {
     direction = target.position - m_transform.position;
-    // MinunsDegree offsets the aim angle to match the sprite's facing.
-    Quaternion rotation = Quaternion.AngleAxis(Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg - MinunsDegree, Vector3.forward);
+    // MinusDegree offsets the aim angle to match the sprite's facing.
+    Quaternion rotation = Quaternion.AngleAxis(Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg - MinusDegree, Vector3.forward);
     m_transform.rotation = rotation;
   }
 
@@ -39,7 +39,7 @@ public class Turret : MonoBehaviour
     LAMouse();
   }
 
-  IEnumerator Shoote()
+  IEnumerator Shoot()
   {
     while (true)
     {
