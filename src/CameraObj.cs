@@ -5,16 +5,16 @@ public class CameraObj : MonoBehaviour
   public float radius = 10f;
   public Transform target;
   public float t;
-  float xx;
-  float yy;
+  float goalX;
+  float goalY;
 
   // Start is called before the first frame update
   void Start()
   {
     target = FindObjectOfType<Player_Main>().gameObject.transform;
     transform.position = target.position;
-    xx = target.position.x;
-    yy = target.position.y;
+    goalX = target.position.x;
+    goalY = target.position.y;
   }
 
   // Update is called once per frame
@@ -25,11 +25,11 @@ public class CameraObj : MonoBehaviour
 
     // This keeps the camera goal within `radius` of the player on each axis. It only moves once
     // the player drifts farther than that.
-    xx = Mathf.Clamp(xx, x - radius, x + radius);
-    yy = Mathf.Clamp(yy, y - radius, y + radius);
+    goalX = Mathf.Clamp(goalX, x - radius, x + radius);
+    goalY = Mathf.Clamp(goalY, y - radius, y + radius);
 
     Vector3 fromPosition = transform.position;
-    Vector3 toPosition = new Vector3(xx, yy, 0);
+    Vector3 toPosition = new Vector3(goalX, goalY, 0);
 
     // `t` is the fraction of the gap closed each frame, so 0 freezes the camera and 1 snaps it to
     // the goal.

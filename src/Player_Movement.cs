@@ -44,7 +44,7 @@ public class Player_Movement : MonoBehaviour
 
   void move()
   {
-    Vector3 tmp = new Vector2(0, 0);
+    Vector3 targetVelocity = new Vector2(0, 0);
     switch (main.FORM)
     {
       // Any other form gets no movement.
@@ -54,9 +54,9 @@ public class Player_Movement : MonoBehaviour
         {
           // Origin form flies freely: vertical input moves it too and gravity does not shape its
           // velocity.
-          tmp = new Vector2(main.inputScript.horizontalMove * O_moveSpeed, main.inputScript.verticalMove * O_moveSpeed) * main.transform.localScale;
+          targetVelocity = new Vector2(main.inputScript.horizontalMove * O_moveSpeed, main.inputScript.verticalMove * O_moveSpeed) * main.transform.localScale;
 
-          main.Rigidbody2D.velocity = Vector3.SmoothDamp(main.Rigidbody2D.velocity, tmp, ref main.velocity, O_movementSmoothing);
+          main.Rigidbody2D.velocity = Vector3.SmoothDamp(main.Rigidbody2D.velocity, targetVelocity, ref main.velocity, O_movementSmoothing);
           break;
         }
       case Player_Main.form.square:
@@ -66,9 +66,9 @@ public class Player_Movement : MonoBehaviour
           if (main.collisionScript.isOnGround()) { main.Rigidbody2D.gravityScale = 1f; }
           else { main.Rigidbody2D.gravityScale = S_gravity; }
 
-          tmp = new Vector2(main.inputScript.horizontalMove * S_moveSpeed, 0) * main.transform.localScale;
+          targetVelocity = new Vector2(main.inputScript.horizontalMove * S_moveSpeed, 0) * main.transform.localScale;
 
-          main.Rigidbody2D.velocity = Vector3.SmoothDamp(main.Rigidbody2D.velocity, tmp, ref main.velocity, S_movementSmoothing);
+          main.Rigidbody2D.velocity = Vector3.SmoothDamp(main.Rigidbody2D.velocity, targetVelocity, ref main.velocity, S_movementSmoothing);
           break;
         }
       case Player_Main.form.circle:
@@ -156,7 +156,7 @@ public class Player_Movement : MonoBehaviour
   /// </summary>
   int tryPath(Vector3 vec)
   {
-    Vector3 returnTO1 = transform.position;
+    Vector3 startPosition = transform.position;
     int pathLength = 0;
     while (true)
     {
@@ -164,7 +164,7 @@ public class Player_Movement : MonoBehaviour
       pathLength += 1;
       gameObject.transform.Translate(vec);
     }
-    transform.position = returnTO1;
+    transform.position = startPosition;
     return pathLength;
   }
 

@@ -25,7 +25,7 @@ public class Turret : MonoBehaviour
   }
 
 
-  void LAMouse()
+  void LookAtTarget()
   {
     direction = target.position - m_transform.position;
     // MinusDegree offsets the aim angle to match the sprite's facing.
@@ -36,7 +36,7 @@ public class Turret : MonoBehaviour
   // Update is called once per frame
   void Update()
   {
-    LAMouse();
+    LookAtTarget();
   }
 
   IEnumerator Shoot()
