@@ -42,7 +42,7 @@ public static class Program
     string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
     if (words.Length == 2 && words[0] == "click")
     {
-      var button = (FindObjectsOfType(typeof(Button)) as Button[]).FirstOrDefault(b => b.gameObject.name == words[1]);
+      var button = FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.name == words[1]);
       if (button is null) { return false; }
       button.onClick.Invoke();
       Engine.Frame();
@@ -71,12 +71,12 @@ public static class Program
     var main = FindObjectOfType<Player_Main>();
     if (!main) { return screen; }
     screen += $" | player {At(main.transform)} {main.FORM} life {main.life} blockLife {main.blockLife} {(main.spriteRenderer.color == Color.red ? "red" : "white")}";
-    foreach (Block block in FindObjectsOfType(typeof(Block)))
+    foreach (Block block in FindObjectsOfType<Block>())
     {
       screen += $" | {block.gameObject.name} block {At(block.transform)} {block.Form} life {block.life}";
     }
     screen += $" | switch {(FindObjectOfType<Switch>().isOn ? "on" : "off")}, door {(FindObjectOfType<Door>().isOpen ? "open" : "closed")}";
-    return screen + $" | turret {(FindObjectOfType<Turret>() ? "up" : "gone")}, bullets {FindObjectsOfType(typeof(Bullet)).Length} | camera {At(FindObjectOfType<CameraObj>().transform)}";
+    return screen + $" | turret {(FindObjectOfType<Turret>() ? "up" : "gone")}, bullets {FindObjectsOfType<Bullet>().Length} | camera {At(FindObjectOfType<CameraObj>().transform)}";
   }
 
   static string At(Transform t) => $"({t.position.x:0.00}, {t.position.y:0.00})";

@@ -26,7 +26,7 @@ public class Block : MonoBehaviour
   {
     // A Player_Main must exist in the scene, because the block reads its masses from the player's
     // movement script.
-    main = FindObjectOfType(typeof(Player_Main)) as Player_Main;
+    main = FindObjectOfType<Player_Main>();
     spriteRenderer = GetComponent<SpriteRenderer>();
     boxCollider = GetComponent<BoxCollider2D>();
     circleCollider = GetComponent<CircleCollider2D>();

@@ -18,8 +18,8 @@ public class Door : MonoBehaviour
   {
     // This gathers every Switch in the scene. With none present, IsAllSwitchOn returns true and
     // the door starts open.
-    switches = FindObjectsOfType(typeof(Switch)) as Switch[];
-    main = FindObjectOfType(typeof(Player_Main)) as Player_Main;
+    switches = FindObjectsOfType<Switch>();
+    main = FindObjectOfType<Player_Main>();
     spriteRenderer = GetComponent<SpriteRenderer>();
     collider_ = GetComponent<BoxCollider2D>();
     spriteRenderer.sprite = Closed;

@@ -15,7 +15,7 @@ public class GameTests
   {
     Program.Start();
     main = FindObjectOfType<Player_Main>();
-    circle = (FindObjectsOfType(typeof(Block)) as Block[]).Single(b => b.gameObject.name == "circle");
+    circle = FindObjectsOfType<Block>().Single(b => b.gameObject.name == "circle");
   }
 
   static void Play(params string[] lines)
@@ -110,9 +110,9 @@ public class GameTests
   {
     var turret = FindObjectOfType<Turret>().transform;
     Play(". 140");
-    Assert.Empty(FindObjectsOfType(typeof(Bullet)));
+    Assert.Empty(FindObjectsOfType<Bullet>());
     Play(". 20");
-    var bullet = Assert.Single(FindObjectsOfType(typeof(Bullet)) as Bullet[]);
+    var bullet = Assert.Single(FindObjectsOfType<Bullet>());
     Vector2 aim = ((Vector2)(main.transform.position - turret.position)).normalized;
     Assert.Equal(Quaternion.AngleAxis(Mathf.Atan2(aim.y, aim.x) * Mathf.Rad2Deg, Vector3.forward).z, turret.rotation.z, 3);
     Assert.Equal((aim.x, aim.y), (bullet.direction.x, bullet.direction.y));
@@ -121,7 +121,7 @@ public class GameTests
     Assert.Equal(from.x + bullet.direction.x, bullet.transform.position.x, 4);
     Assert.Equal(from.y + bullet.direction.y, bullet.transform.position.y, 4);
     Play(". 60");
-    Assert.Empty(FindObjectsOfType(typeof(Bullet)));
+    Assert.Empty(FindObjectsOfType<Bullet>());
     Assert.Equal(2, main.life);
   }
 

@@ -34,15 +34,8 @@ namespace UnityEngine
     // As in Unity, the object stays usable until the end of the frame.
     public static void Destroy(Object o) => Engine.doomed.Add(o);
 
-    public static T FindObjectOfType<T>() where T : Object => FindObjectOfType(typeof(T)) as T;
-    public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-    public static Object[] FindObjectsOfType(Type type)
-    {
-      var found = Engine.LiveComponents.Where(type.IsInstanceOfType).ToArray();
-      var typed = Array.CreateInstance(type, found.Length);
-      found.CopyTo(typed, 0);
-      return (Object[])typed;
-    }
+    public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+    public static T[] FindObjectsOfType<T>() where T : Object => Engine.LiveComponents.OfType<T>().ToArray();
   }
 
   public class GameObject : Object
